@@ -8,6 +8,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Reflection;
 
+#pragma warning disable CS0660, CS0661 // Equals stays by reference, as in Unity.
 namespace UnityEngine
 {
     public class Object

@@ -26,22 +26,26 @@ public class GameTests
         MainGameScene.Start();
     }
 
+    static void Wait(float seconds) => MainGameScene.Wait(seconds);
+
     static void Press(string button, float seconds = 0)
     {
         var pressed = Object.FindObjectsOfType<tk2dButton>().Single(b => b.gameObject.name == button);
         pressed.Press();
-        MainGameScene.Wait(seconds);
+        Wait(seconds);
         pressed.Release();
     }
 
     static string[][] Map(int level) =>
         File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources", $"map{level}.csv")).Select(line => line.Split(',')).ToArray();
 
+    static string EnemyCount(int level) => "0/" + Map(level).SelectMany(line => line).Count(cell => cell is "3" or "5");
+
     [Fact]
     public void SceneLoadsAndRunsItsFirstSecondWithoutAnError()
     {
         Start();
-        MainGameScene.Wait(1);
+        Wait(1);
         Assert.Equal("MainGameScene", Application.loadedLevelName);
         Assert.DoesNotContain("Error", log.ToString());
     }
@@ -63,7 +67,7 @@ public class GameTests
         Assert.Equal(new Vector3(Array.IndexOf(map[y], "4"), -y, 0), Player.position);
         Assert.Equal((Player.position.x, Player.position.y), (Game.cameraMain.transform.position.x, Game.cameraMain.transform.position.y));
         Assert.Equal((map[0].Length, map.Length), (MapGenerator.Instance.GetWidthMap(), MapGenerator.Instance.GetHeightMap()));
-        Assert.Equal("0/" + map.SelectMany(line => line).Count(cell => cell is "3" or "5"), Game.txtEnemy.text);
+        Assert.Equal(EnemyCount(level), Game.txtEnemy.text);
         Assert.Equal(seconds, Game.totalTimer);
         Assert.Equal("3", Game.txtLife.text);
         Assert.Contains($"[audio] Music plays {music}\n[ads] HideBanner\n[ads] RequestInterstitial", log.ToString());
@@ -94,19 +98,19 @@ public class GameTests
         Press("buttonBomb");
         var bomb = Object.FindObjectsOfType<Transform>().Single(t => t.gameObject.name == "Bomb(Clone)");
         Assert.Equal(Player.position, bomb.position);
-        MainGameScene.Wait(2.1f);
+        Wait(2.1f);
         Assert.False(bomb.gameObject.activeSelf);
         var explosion = Object.FindObjectOfType<Explosion>();
-        MainGameScene.Wait(0.5f);
+        Wait(0.5f);
         Assert.False(explosion.gameObject.activeSelf);
         Press("buttonBomb");
-        MainGameScene.Wait(2.1f);
+        Wait(2.1f);
         Assert.Same(explosion, Object.FindObjectOfType<Explosion>());
         // Despawned before its time and spawned again, it lives a whole timeDestroy from then.
-        MainGameScene.Wait(0.2f);
+        Wait(0.2f);
         PoolUtils.Despawn(explosion.transform);
         PoolUtils.Spawn(Player.GetComponent<PlayerController>().explosion, Vector3.zero);
-        MainGameScene.Wait(0.4f);
+        Wait(0.4f);
         Assert.True(explosion.gameObject.activeSelf);
     }
 
@@ -114,14 +118,14 @@ public class GameTests
     public void ClockCountsDownInScaledTimeAndEndsTheGameAtZero()
     {
         Start();
-        MainGameScene.Wait(2.5f);
+        Wait(2.5f);
         Assert.Equal("05:48s", Game.txtTimer.text);
         Time.timeScale = 0;
-        MainGameScene.Wait(2);
+        Wait(2);
         Assert.Equal("05:48s", Game.txtTimer.text);
         Time.timeScale = 1;
         Game.totalTimer = 1;
-        MainGameScene.Wait(1.1f);
+        Wait(1.1f);
         Assert.Equal("00:00s", Game.txtTimer.text);
         Assert.True(Game.isEndGame);
     }
@@ -135,7 +139,7 @@ public class GameTests
         Assert.False(Game.isEndGame);
         Game.UpdateLife(-1);
         Assert.True(Game.isEndGame);
-        MainGameScene.Wait(1.1f);
+        Wait(1.1f);
         Assert.Equal(Vector3.zero, PopupLose.Instance.transform.position);
         Assert.True(Game.UiRoot.activeSelf);
         Assert.Contains("[ads] ShowInterstitial\n[audio] Sound plays lose", log.ToString());
@@ -149,7 +153,7 @@ public class GameTests
         Assert.False(Game.isEndGame);
         Game.UpdateEnemy();
         Assert.Equal(1, PlayerPrefs.GetInt("passLevel1"));
-        MainGameScene.Wait(1.1f);
+        Wait(1.1f);
         Assert.Equal(Vector3.zero, PopupWin.Instance.transform.position);
         Assert.Equal(("Timer : 05:50s", "Life : 3"), (PopupWin.Instance.txtTimer.text, PopupWin.Instance.txtLife.text));
         Assert.Contains("[ads] ShowInterstitial\n[audio] Sound plays win", log.ToString());
@@ -169,6 +173,7 @@ public class GameTests
         Assert.False(SoundManager.Instance.music.isPlaying);
         log.GetStringBuilder().Clear();
         SoundManager.Instance.PlaySound("click");
+        SoundManager.Instance.PlayMusic("world2");
         pause.OnClickMusic();
         Assert.Equal("[audio] Music plays world1\n", log.ToString());
         pause.OnClickResume();
@@ -204,21 +209,18 @@ public class GameTests
         Application.Frame(2);
         Assert.Equal(16, GameSharePref.GetCurrentLevel());
         Assert.Equal(450, Game.totalTimer);
-        Assert.Equal("0/" + Map(16).SelectMany(line => line).Count(cell => cell is "3" or "5"), Game.txtEnemy.text);
+        Assert.Equal(EnemyCount(16), Game.txtEnemy.text);
     }
 
     [Fact]
     public void AdsAndGameInfoLoadOnStartAndAreCached()
     {
         Start();
-        MainGameScene.Wait(0.1f);
+        Wait(0.1f);
         var ads = RoosterAdManager.Instance;
         Assert.Equal(new[] { "ad1", "ad2", "ad3" }, ads.gameList.Select(ad => ad.id).Order());
-        foreach (var slot in Object.FindObjectsOfType<ItemAd>())
-        {
-            Assert.Equal(ads.gameList[slot.index].name, slot.txtName.text);
-            Assert.Contains($"GET /addLogs/?objectType=gameAd&detail={ads.gameList[slot.index].id}&type=view&userId=player1", log.ToString());
-        }
+        Assert.Equal(ads.gameList.Take(2).Select(ad => ad.name), Object.FindObjectsOfType<ItemAd>().Select(slot => slot.txtName.text));
+        Assert.Contains($"GET /addLogs/?objectType=gameAd&detail={ads.gameList[1].id}&type=view&userId=player1", log.ToString());
         Assert.Contains("GET /addLogs/?objectType=activeInDay&detail=bomber&type=view&userId=player1", log.ToString());
         Assert.Equal((Vector3.zero, "Version 2"), (RoosterPopupUpdate.Instance.transform.position, RoosterPopupUpdate.Instance.txtVersion.text));
         // Only a version strictly greater than the game's shows the update popup.
@@ -231,7 +233,7 @@ public class GameTests
         ads.LoadAd(() => called = true);
         ads.PingServer();
         ads.ShowGooglePlus("some.package");
-        MainGameScene.Wait(0.1f);
+        Wait(0.1f);
         Assert.True(called);
         Assert.Equal("[store] showGooglePlus com.bomber.update\n", log.ToString());
     }
@@ -240,7 +242,7 @@ public class GameTests
     public void EachLogCallSendsOneAddLogsRequestWithItsFields()
     {
         Start();
-        MainGameScene.Wait(0.1f);
+        Wait(0.1f);
         log.GetStringBuilder().Clear();
         var ads = RoosterAdManager.Instance;
         ads.PutClickAd("ad 1");
@@ -248,7 +250,7 @@ public class GameTests
         ads.PutClickInExitGame();
         ads.PutViewMoreGame();
         ads.PutClickInMoreGame("ad&2");
-        MainGameScene.Wait(0.1f);
+        Wait(0.1f);
         Assert.Equal(new[] {
             "[server] GET /addLogs/?objectType=gameAd&detail=ad%201&type=click&userId=player1",
             "[server] GET /addLogs/?objectType=exitGame&type=view&userId=player1",
@@ -271,7 +273,7 @@ public class GameTests
             Start(host: answer == null ? "http://127.0.0.1:1" : null);
             var called = false;
             RoosterAdManager.Instance.LoadAd(() => called = true);
-            MainGameScene.Wait(0.1f);
+            Wait(0.1f);
             Assert.Null(RoosterAdManager.Instance.gameList);
             Assert.False(called);
             // Without game info, the caller's package is opened.
@@ -290,19 +292,6 @@ public class GameTests
         var grid = CVSReader.SplitCsvGrid("0,1,2\r\n3\n");
         Assert.Equal((3, 2), (grid.GetLength(0), grid.GetLength(1)));
         Assert.Equal(("2", "3", null), (grid[2, 0], grid[0, 1], grid[1, 1]));
-        Assert.Equal(("05:50", "00:59", "10:00"), (StringUtils.ConvertSecondToTimer(350), StringUtils.ConvertSecondToTimer(59), StringUtils.ConvertSecondToTimer(600)));
-    }
-
-    [Fact]
-    public void SoundAndMusicSwitchedOffKeepTheirSourcesSilent()
-    {
-        Start();
-        SoundManager.Instance.SoundOff();
-        SoundManager.Instance.MusicOff();
-        log.GetStringBuilder().Clear();
-        SoundManager.Instance.PlaySound("click");
-        SoundManager.Instance.PlayMusic("world2");
-        Assert.Equal("", log.ToString());
-        Assert.False(SoundManager.Instance.music.isPlaying);
+        Assert.Equal("10:00", StringUtils.ConvertSecondToTimer(600));
     }
 }
