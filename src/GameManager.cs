@@ -95,6 +95,9 @@ public class GameManager : SingletonGame<GameManager> {
     /// game.
     /// </summary>
     public void UpdateLife(int life) {
+        if (isEndGame) {
+            return;
+        }
         totalLife += life;
         txtLife.text = totalLife.ToString();
         if (totalLife <= 0) {
@@ -103,10 +106,13 @@ public class GameManager : SingletonGame<GameManager> {
     }
 
     /// <summary>
-    /// Each call counts one defeated enemy. The game is won when the count reaches totalEnemy; with
+    /// Each call before the end counts one defeated enemy. The game is won when the count reaches totalEnemy; with
     /// totalEnemy 0 the first call wins.
     /// </summary>
     public void UpdateEnemy() {
+        if (isEndGame) {
+            return;
+        }
         currentEnemy++;
         txtEnemy.text = currentEnemy+"/"+totalEnemy;
         if (currentEnemy >= totalEnemy) {

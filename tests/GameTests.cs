@@ -139,8 +139,12 @@ public class GameTests
         Assert.False(Game.isEndGame);
         Game.UpdateLife(-1);
         Assert.True(Game.isEndGame);
+        // Enemies defeated after the end, as by a pending bomb, win nothing.
+        for (int i = 0; i < Game.totalEnemy; i++) Game.UpdateEnemy();
         Wait(1.1f);
         Assert.Equal(Vector3.zero, PopupLose.Instance.transform.position);
+        Assert.NotEqual(Vector3.zero, PopupWin.Instance.transform.position);
+        Assert.Equal(0, PlayerPrefs.GetInt("passLevel1"));
         Assert.True(Game.UiRoot.activeSelf);
         Assert.Contains("[ads] ShowInterstitial\n[audio] Sound plays lose", log.ToString());
     }
@@ -153,8 +157,10 @@ public class GameTests
         Assert.False(Game.isEndGame);
         Game.UpdateEnemy();
         Assert.Equal(1, PlayerPrefs.GetInt("passLevel1"));
+        Game.UpdateLife(-3);
         Wait(1.1f);
         Assert.Equal(Vector3.zero, PopupWin.Instance.transform.position);
+        Assert.NotEqual(Vector3.zero, PopupLose.Instance.transform.position);
         Assert.Equal(("Timer : 05:50s", "Life : 3"), (PopupWin.Instance.txtTimer.text, PopupWin.Instance.txtLife.text));
         Assert.Contains("[ads] ShowInterstitial\n[audio] Sound plays win", log.ToString());
     }
