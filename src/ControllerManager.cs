@@ -51,35 +51,35 @@ public class ControllerManager : SingletonGame<ControllerManager> {
     }
 
     private void OnClickBomb(tk2dButton source) {
-        if (SingletonGame<GameManager>.Instance.isEndGame) {
+        if (GameManager.Instance.isEndGame) {
             return;
         }
         Player.PutBomb();
     }
 
     private void OnClickDown(tk2dButton source) {
-        if (SingletonGame<GameManager>.Instance.isEndGame) {
+        if (GameManager.Instance.isEndGame) {
             return;
         }
         Player.MoveDown();
     }
 
     private void OnClickUp(tk2dButton source) {
-        if (SingletonGame<GameManager>.Instance.isEndGame) {
+        if (GameManager.Instance.isEndGame) {
             return;
         }
         Player.MoveUp();
     }
 
     private void OnClickRight(tk2dButton source) {
-        if (SingletonGame<GameManager>.Instance.isEndGame) {
+        if (GameManager.Instance.isEndGame) {
             return;
         }
         Player.MoveRight();
     }
 
     private void OnClickLeft(tk2dButton source) {
-        if (SingletonGame<GameManager>.Instance.isEndGame) {
+        if (GameManager.Instance.isEndGame) {
             return;
         }
         Player.MoveLeft();

@@ -75,7 +75,7 @@ public class GameManager : SingletonGame<GameManager> {
         }
         AdmobManager.Instance.ShowBanner();
         UiRoot.SetActive(true);
-        SingletonGame<PauseManager>.Instance.Show();
+        PauseManager.Instance.Show();
     }
 
     private IEnumerator StartTimer() {
@@ -131,7 +131,7 @@ public class GameManager : SingletonGame<GameManager> {
             AdmobManager.Instance.ShowInterstitial();
             SoundManager.Instance.PlaySound("lose");
             UiRoot.SetActive(true);
-            SingletonGame<PopupLose>.Instance.Show();
+            PopupLose.Instance.Show();
         });
         isEndGame = true;
         // Stops StartTimer so the clock cannot call GameOver again.
@@ -147,7 +147,7 @@ public class GameManager : SingletonGame<GameManager> {
             AdmobManager.Instance.ShowInterstitial();
 			SoundManager.Instance.PlaySound("win");
             UiRoot.SetActive(true);
-            SingletonGame<PopupWin>.Instance.Show();
+            PopupWin.Instance.Show();
         });
         isEndGame = true;
 		// Progress is saved immediately, before the win popup appears.

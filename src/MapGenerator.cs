@@ -92,7 +92,7 @@ public class MapGenerator : SingletonGame<MapGenerator> {
         }
         // Player is set only by a 4 cell, so the grid needs one. With several, the last one placed
         // is followed.
-        SingletonGame<CameraController>.Instance.FollowPlayer(Player.gameObject);
+        CameraController.Instance.FollowPlayer(Player.gameObject);
         BeginTextEnemy();
     }
 

@@ -35,7 +35,7 @@ public class PauseManager : SingletonGame<PauseManager>
         // Parks the panel far off-screen. It also deactivates UiRoot, which OnClickPause turned
         // on.
         transform.position = Vector3.one*5000;
-        SingletonGame<GameManager>.Instance.UiRoot.SetActive(false);
+        GameManager.Instance.UiRoot.SetActive(false);
     }
     #endregion
 
@@ -71,7 +71,7 @@ public class PauseManager : SingletonGame<PauseManager>
 
             SoundManager.Instance.MusicOn();
             // Resumes the current world's track, which GameManager stored in txtSound.
-            SoundManager.Instance.PlayMusic( SingletonGame<GameManager>.Instance.txtSound);
+            SoundManager.Instance.PlayMusic( GameManager.Instance.txtSound);
         }else{
 			txtMusic.text = "Music : Off";
 

@@ -15,8 +15,8 @@ public class PopupWin : SingletonGame<PopupWin> {
             AdmobManager.Instance.ShowInterstitial();
         });
 		// totalTimer holds the seconds still left on the clock when the level was won.
-		txtTimer.text = "Timer : "+StringUtils.ConvertSecondToTimer(SingletonGame<GameManager>.Instance.totalTimer)+"s";
-		txtLife.text = "Life : "+SingletonGame<GameManager>.Instance.totalLife;
+		txtTimer.text = "Timer : "+StringUtils.ConvertSecondToTimer(GameManager.Instance.totalTimer)+"s";
+		txtLife.text = "Life : "+GameManager.Instance.totalLife;
 	}
 
 	public void Hide() {

@@ -12,12 +12,12 @@ namespace Rooster
         private GameAd ad;
 
         public void LoadAd() {
-            ad = SingletonGame<RoosterAdManager>.Instance.gameList[index];
+            ad = RoosterAdManager.Instance.gameList[index];
         }
 
         public void ReloadAd() {
             txtName.text = ad.name;
-            SingletonGame<RoosterAdManager>.Instance.PutViewAd(ad.id);
+            RoosterAdManager.Instance.PutViewAd(ad.id);
         }
     }
 }

@@ -29,7 +29,7 @@ namespace Rooster
         }
 
         public void GetGameInfo() {
-            Rooster.HTTPClientMain.Instance.GET("/getGameInfo/", Rooster.HTTPData.CreateData(new[] { "gameId" }, new[] { Rooster.SingletonGame<RoosterAdManager>.Instance.gameId }), (callback) =>
+            HTTPClientMain.Instance.GET("/getGameInfo/", HTTPData.CreateData(new[] { "gameId" }, new[] { gameId }), (callback) =>
             {
                 if (callback.json != null && callback.json != string.Empty) {
                     try {						
@@ -61,7 +61,7 @@ namespace Rooster
             // The update popup appears only when the server version is strictly greater than
             // gameVersion.
             if(gameInfo.gameConfig.version > gameVersion){
-                SingletonGame<RoosterPopupUpdate>.Instance.Show (gameInfo);
+                RoosterPopupUpdate.Instance.Show (gameInfo);
             }
         }
 
@@ -101,7 +101,7 @@ namespace Rooster
                 }
                 return;
             }
-            Rooster.HTTPClientMain.Instance.GET("/getActiveGame/", Rooster.HTTPData.CreateData(new[] { "userId", "gameId" }, new[] { userId, gameId }), (active) =>
+            HTTPClientMain.Instance.GET("/getActiveGame/", HTTPData.CreateData(new[] { "userId", "gameId" }, new[] { userId, gameId }), (active) =>
             {
                 try {
                     // The server may send the literal text "null" for no active config. That case
@@ -111,7 +111,7 @@ namespace Rooster
                         if(adConfig != null){
                             // The second request runs only after adConfig is parsed, because
                             // displayType below depends on it.
-                            Rooster.HTTPClientMain.Instance.GET("/getAllAds/", Rooster.HTTPData.CreateData(new[] { "userId", "gameId" }, new[] { userId, gameId }), (callback) =>
+                            HTTPClientMain.Instance.GET("/getAllAds/", HTTPData.CreateData(new[] { "userId", "gameId" }, new[] { userId, gameId }), (callback) =>
                             {
                                 if (callback.json != null && callback.json != string.Empty) {
                                     Debug.Log(callback.json);
@@ -149,13 +149,13 @@ namespace Rooster
         /// Log calls are fire-and-forget; their responses are ignored.
         /// </summary>
         public void PutViewAd(string adId) {
-            Rooster.HTTPClientMain.Instance.GET("/addLogs/", Rooster.HTTPData.CreateData(new[] { "objectType", "detail", "type", "userId" }, new[] { "gameAd", adId, "view", userId }), (callback) =>
+            HTTPClientMain.Instance.GET("/addLogs/", HTTPData.CreateData(new[] { "objectType", "detail", "type", "userId" }, new[] { "gameAd", adId, "view", userId }), (callback) =>
             {
             });
         }
 
         public void PutClickAd(string adId) {
-            Rooster.HTTPClientMain.Instance.GET("/addLogs/", Rooster.HTTPData.CreateData(new[] { "objectType", "detail", "type", "userId" }, new[] { "gameAd", adId, "click", userId }), (callback) =>
+            HTTPClientMain.Instance.GET("/addLogs/", HTTPData.CreateData(new[] { "objectType", "detail", "type", "userId" }, new[] { "gameAd", adId, "click", userId }), (callback) =>
             {
             });
         }
@@ -166,28 +166,28 @@ namespace Rooster
         }
 
         public void PutActivePlayGame() {
-            Rooster.HTTPClientMain.Instance.GET("/addLogs/", Rooster.HTTPData.CreateData(new[] { "objectType", "detail", "type", "userId" }, new[] { "activeInDay", gameId, "view", userId }), (callback) =>
+            HTTPClientMain.Instance.GET("/addLogs/", HTTPData.CreateData(new[] { "objectType", "detail", "type", "userId" }, new[] { "activeInDay", gameId, "view", userId }), (callback) =>
             {
             });
         }
 
         public void PutViewExitGame() {
-            Rooster.HTTPClientMain.Instance.GET("/addLogs/", Rooster.HTTPData.CreateData(new[] { "objectType", "type", "userId" }, new[] { "exitGame", "view", userId }), (callback) =>
+            HTTPClientMain.Instance.GET("/addLogs/", HTTPData.CreateData(new[] { "objectType", "type", "userId" }, new[] { "exitGame", "view", userId }), (callback) =>
             {
             });
         }
 
         public void PutClickInExitGame() {
-            Rooster.HTTPClientMain.Instance.GET("/addLogs/", Rooster.HTTPData.CreateData(new[] { "objectType", "type", "userId" }, new[] { "clickInExitGame", "click", userId }), (callback) =>
+            HTTPClientMain.Instance.GET("/addLogs/", HTTPData.CreateData(new[] { "objectType", "type", "userId" }, new[] { "clickInExitGame", "click", userId }), (callback) =>
             {});
         }
 
         public void PutViewMoreGame() {
-            Rooster.HTTPClientMain.Instance.GET("/addLogs/", Rooster.HTTPData.CreateData(new[] { "objectType", "type", "userId" }, new[] { "moregame", "view", userId }), (callback) =>{});
+            HTTPClientMain.Instance.GET("/addLogs/", HTTPData.CreateData(new[] { "objectType", "type", "userId" }, new[] { "moregame", "view", userId }), (callback) =>{});
         }
 
         public void PutClickInMoreGame(string adId) {
-            Rooster.HTTPClientMain.Instance.GET("/addLogs/", Rooster.HTTPData.CreateData(new[] { "objectType", "detail", "type", "userId" }, new[] { "clickAdInMoreGame", adId, "click", userId }), (callback) =>{});
+            HTTPClientMain.Instance.GET("/addLogs/", HTTPData.CreateData(new[] { "objectType", "detail", "type", "userId" }, new[] { "clickAdInMoreGame", adId, "click", userId }), (callback) =>{});
         }
 
         public void GetLeaderBoard() {
