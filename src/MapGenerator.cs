@@ -50,40 +50,40 @@ public class MapGenerator : SingletonGame<MapGenerator> {
                 {
                     var playerGameObject =
                         Instantiate(player, new Vector2(currentX, currentY*-1),
-                            Quaternion.Euler(new Vector3(0, 0, 0))) as GameObject;
+                            Quaternion.identity);
 
                     // Player, enemy and boss cells also get a grass tile underneath.
                     Instantiate(theGrassTile, new Vector2(currentX, currentY*-1),
-                            Quaternion.Euler(new Vector3(0, 0, 0)));
+                            Quaternion.identity);
                     Player = playerGameObject.GetComponent<PlayerController>();
                 }
                 else if (int.Parse(grid[i, j]) == 0)
                 {
                     Instantiate(theThickTile, new Vector2(currentX, currentY*-1),
-                            Quaternion.Euler(new Vector3(0, 0, 0)));
+                            Quaternion.identity);
                 }
                 else if (int.Parse(grid[i, j]) == 2)
                 {
                     Instantiate(theGrassTile, new Vector2(currentX, currentY*-1),
-                            Quaternion.Euler(new Vector3(0, 0, 0)));
+                            Quaternion.identity);
                 }
                 else if (int.Parse(grid[i, j]) == 1)
                 {
                     Instantiate(crackedTile,
-                        new Vector2(currentX, currentY*-1), Quaternion.Euler(new Vector3(0, 0, 0)));
+                        new Vector2(currentX, currentY*-1), Quaternion.identity);
                 }
                 else if (int.Parse(grid[i, j]) == 3)
                 {
                     GameObject theEnemy = enemies[(Random.Range(0, enemies.Count))];
                     Instantiate(theEnemy, new Vector2(currentX, currentY*-1), Quaternion.identity);
                     Instantiate(theGrassTile, new Vector2(currentX, currentY * -1),
-                            Quaternion.Euler(new Vector3(0, 0, 0)));
+                            Quaternion.identity);
                 }else if (int.Parse(grid[i, j]) == 5)
                 {
                     Instantiate(bossList[(Random.Range(0, bossList.Count))],
-                        new Vector2(currentX, currentY*-1), Quaternion.Euler(new Vector3(0, 0, 0)));
+                        new Vector2(currentX, currentY*-1), Quaternion.identity);
                     Instantiate(theGrassTile, new Vector2(currentX, currentY * -1),
-                            Quaternion.Euler(new Vector3(0, 0, 0)));
+                            Quaternion.identity);
                 }
                 currentY += tileHeight;
             }

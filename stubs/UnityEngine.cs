@@ -235,10 +235,9 @@ namespace UnityEngine
         public static implicit operator Vector3(Vector2 v) => new(v.x, v.y, 0);
     }
 
-    public record struct Quaternion(Vector3 eulerAngles)
+    public struct Quaternion
     {
         public static Quaternion identity => default;
-        public static Quaternion Euler(Vector3 euler) => new(euler);
     }
 
     public class TextAsset : Object
