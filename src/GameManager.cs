@@ -31,7 +31,7 @@ public class GameManager : SingletonGame<GameManager> {
         set;
     }
 
-    public string txtSound{
+    public string musicName{
         get;
         set;
     }
@@ -44,19 +44,19 @@ public class GameManager : SingletonGame<GameManager> {
         buttonPause.ButtonDownEvent += OnClickPause;
         SoundManager.Instance.SoundOn();
         if (GameSharePref.GetCurrentLevel() >= 1 && GameSharePref.GetCurrentLevel() <= 15) {
-            txtSound = "world1";
+            musicName = "world1";
             SoundManager.Instance.PlayMusic("world1");
             totalTimer = 350;
         } else if (GameSharePref.GetCurrentLevel() >= 16 && GameSharePref.GetCurrentLevel() <= 30) {
-            txtSound = "world2";
+            musicName = "world2";
             SoundManager.Instance.PlayMusic("world2");
             totalTimer = 450;
         } else if (GameSharePref.GetCurrentLevel() >= 31 && GameSharePref.GetCurrentLevel() <= 45) {
-            txtSound = "world3";
+            musicName = "world3";
             SoundManager.Instance.PlayMusic("world3");
             totalTimer = 500;
         } else if (GameSharePref.GetCurrentLevel() >= 46 && GameSharePref.GetCurrentLevel() <= 60) {
-            txtSound = "world4";
+            musicName = "world4";
             SoundManager.Instance.PlayMusic("world4");
             totalTimer = 600;
         }

@@ -70,8 +70,8 @@ public class PauseManager : SingletonGame<PauseManager>
 			txtMusic.text = "Music : On";
 
             SoundManager.Instance.MusicOn();
-            // Resumes the current world's track, which GameManager stored in txtSound.
-            SoundManager.Instance.PlayMusic( GameManager.Instance.txtSound);
+            // Resumes the current world's track, which GameManager stored in musicName.
+            SoundManager.Instance.PlayMusic( GameManager.Instance.musicName);
         }else{
 			txtMusic.text = "Music : Off";
 
